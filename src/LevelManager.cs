@@ -286,6 +286,8 @@ public class LevelManager : MonoBehaviour {
 	
 	void TrocarDiaNoite()
 	{
+		// Every enemy is cleared at each change, so none carry over into the next turn.
+		RemoverInimigos();
 		_dia = !_dia;
 		
 		if (_dia)
@@ -308,8 +310,6 @@ public class LevelManager : MonoBehaviour {
 		}
 		
 		_inicializaTempo = Time.timeSinceLevelLoad;
-		// Every enemy is cleared at each change, so none carry over into the next turn.
-		RemoverInimigos();
 		trocouPlayer = false;
 		
 		AlterarMateriaisMeshes();
