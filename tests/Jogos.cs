@@ -54,6 +54,7 @@ public class Jogos {
 	[Fact]
 	public void SetasAndamViramOModeloEAnimam()
 	{
+		level.posHomemSpawn.transform.position = new Vector3(8, 3, 0);
 		Engine.Frame();
 		Animation anim = homem.modelo.GetComponent<Animation>();
 		Engine.Hold(KeyCode.DownArrow, true);
@@ -229,18 +230,18 @@ public class Jogos {
 	[Fact]
 	public void HudMostraTempoVidaComidaELenha()
 	{
-		level.duracaoDia = 15;
+		level.duracaoDia = 20;
 		level.qtdVidaIglu = 4;
 		Engine.Frame();
-		Cenas.Rodar(7.5f);
+		Cenas.Rodar(5);
 		homem.TomarDano();
 		level.DeixarItens(1, 2);
 		Engine.Frame();
-		Assert.Equal(0.5, level.sliderTempo.value, 2);
+		Assert.Equal(0.75, level.sliderTempo.value, 2);
 		Assert.Equal(2 / 3f, level.sliderVida.value, 2);
 		Assert.Equal("5", level.labelComida.text);
 		Assert.Equal("2", level.labelLenha.text);
-		Cenas.Rodar(8);
+		Cenas.Rodar(16);
 		level.DanoIglu();
 		Engine.Frame();
 		Assert.Equal(0.75, level.sliderVida.value, 2);
@@ -294,7 +295,10 @@ public class Jogos {
 		Engine.Frame();
 		Segurar(1.5f, KeyCode.DownArrow);
 		Segurar(1.5f, KeyCode.Space);
-		Segurar(1.5f, KeyCode.Space);
+		Engine.Hold(KeyCode.Space, true);
+		Cenas.Rodar(1.5f);
+		Assert.True(Cenas.temporizador.activeInHierarchy);
+		Segurar(0, KeyCode.Space);
 		Assert.Equal("4", level.labelComida.text);
 		homem.capMaxItens = 0;
 		Segurar(2.2f, KeyCode.Space);
