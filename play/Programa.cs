@@ -17,6 +17,9 @@ public static class Programa {
 		Engine.Frame();
 		Console.WriteLine(Tela(menu, level));
 		
+		Dictionary<string, Action> botoes = new Dictionary<string, Action> {
+			{ "start", menu.ClicouStart }, { "help", menu.ClicouHelp }, { "credits", menu.ClicouCreditos },
+			{ "close", menu.ClicouFechar }, { "exit", menu.ClicouExit } };
 		string linha;
 		while ((linha = Console.ReadLine()) != null)
 		{
@@ -26,9 +29,6 @@ public static class Programa {
 				continue;
 			}
 			
-			Dictionary<string, Action> botoes = new Dictionary<string, Action> {
-				{ "start", menu.ClicouStart }, { "help", menu.ClicouHelp }, { "credits", menu.ClicouCreditos },
-				{ "close", menu.ClicouFechar }, { "exit", menu.ClicouExit } };
 			string[] teclas = partes[0].Split('+');
 			float segundos = 0;
 			if (level == null && partes.Length == 1 && botoes.ContainsKey(partes[0]))
