@@ -103,7 +103,9 @@ public class Homem : Player {
 			VerificaDuracaoAcao();
 			if (_duracaoAcao >= tempoEsperaAcoes)
 			{
-				// Lighting only succeeds if the level has wood in stock.
+				// Cleared so the fire is not lit and its sound played again while the button is still
+				// held; lighting only succeeds if the level has wood in stock.
+				_estaAreaFogueira = false;
 				_levelMain.Fogueira(true);
 				_temporizador.SetActive(false);
 				_levelMain.TocarSom(vetAudio[2],1f,false);

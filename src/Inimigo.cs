@@ -252,8 +252,9 @@ public class Inimigo : MonoBehaviour {
 			
 			partHit.SetActive(true);
 			yield return new WaitForSeconds(tempoEsperaAtaque);
-			// Back to NADA after the cooldown, so Visao can start a new chase.
-			_estado = MQEstados.NADA;
+			// Waits after the cooldown, so Visao can start a new chase or, with no one in sight, it
+			// patrols again.
+			_estado = MQEstados.AGUARDAR;
 			_estaAtacando = false;
 			partHit.SetActive(false);
 		}		

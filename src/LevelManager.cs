@@ -405,11 +405,12 @@ public class LevelManager : MonoBehaviour {
 			_listItensCenario.RemoveAt(0);
 		}
 		
-		// Uses the food list count for both lists, so there must be at least as many wood points
-		// as food points.
 		for (int i = 0 ; i < _listPosTemComida.Count; i++)
 		{			
 			_listPosTemComida[i] = false;
+		}
+		for (int i = 0 ; i < _listPosTemLenha.Count; i++)
+		{			
 			_listPosTemLenha[i] = false;
 		}
 		
@@ -451,7 +452,11 @@ public class LevelManager : MonoBehaviour {
 	{
 		_estaCriandoInimigos = true;
 		yield return new WaitForSeconds(tempoCriarInimigosNoite);
-		InstanciarInimigos();
+		// The night may have ended during the wait, and the day's enemies are already in place.
+		if (!_dia)
+		{
+			InstanciarInimigos();
+		}
 		_estaCriandoInimigos = false;
 	}
 	
@@ -490,7 +495,11 @@ public class LevelManager : MonoBehaviour {
 			_descontouLenha = true;
 			yield return new WaitForSeconds(_emQtoTempoReduzLenha);
 			_descontouLenha = false;
-			_qtdLenhaBase--;
+			// A new day may have put the fire out during the wait; only a burning fire spends wood.
+			if (_fogueiraAcesa)
+			{
+				_qtdLenhaBase--;
+			}
 			// Clamped at zero and the fire put out when wood runs out.
 			if (_qtdLenhaBase <= 0)
 			{

@@ -1,4 +1,5 @@
 using UnityEngine;
+using System.Collections.Generic;
 
 /// <summary>
 /// Base class for controllable characters; subclasses override the empty hooks for the action key,
@@ -19,6 +20,10 @@ public class Player : MonoBehaviour {
 	protected LevelManager _levelMain;
 	protected Animation _anim;
 	protected bool _clicouUpDown;
+
+	//Teclas seguradas no último frame fixo
+	List<KeyCode> _teclasSeguradas = new List<KeyCode>();
+	static readonly KeyCode[] _teclas = { KeyCode.Space, KeyCode.UpArrow, KeyCode.DownArrow, KeyCode.LeftArrow, KeyCode.RightArrow };
 
 	//Função que inicializa os valores
 	public virtual void Start () {
@@ -46,7 +51,7 @@ public class Player : MonoBehaviour {
 		if ( Input.GetKey( KeyCode.Space ) ) {
 			AcaoPress();
 		}
-		else if ( Input.GetKeyUp( KeyCode.Space ) ) {
+		else if ( SoltouTecla( KeyCode.Space ) ) {
 			AcaoUp();
 		}
 
@@ -89,7 +94,7 @@ public class Player : MonoBehaviour {
 		}
 
 		//Verificando se alguma tecla de direção foi solta
-		if ( Input.GetKeyUp( KeyCode.UpArrow ) || Input.GetKeyUp( KeyCode.DownArrow ) || Input.GetKeyUp( KeyCode.LeftArrow ) || Input.GetKeyUp( KeyCode.RightArrow ) ) {
+		if ( SoltouTecla( KeyCode.UpArrow ) || SoltouTecla( KeyCode.DownArrow ) || SoltouTecla( KeyCode.LeftArrow ) || SoltouTecla( KeyCode.RightArrow ) ) {
 			_anim.Stop();
 		}
 
@@ -105,6 +110,18 @@ public class Player : MonoBehaviour {
 		// Pushes the character down at a constant 5 units per second, acting as simple gravity.
 		transform.Translate( Vector3.down * Time.deltaTime * 5 );
 		modelo.transform.localEulerAngles = new Vector3( 0, rotModelo, 0 );		
+
+		_teclasSeguradas.Clear();
+		foreach ( KeyCode tecla in _teclas ) {
+			if ( Input.GetKey( tecla ) ) {
+				_teclasSeguradas.Add( tecla );
+			}
+		}
+	}
+
+	// Let go since the last fixed step; GetKeyUp lasts one rendered frame, which may run no fixed step.
+	bool SoltouTecla( KeyCode tecla ) {
+		return _teclasSeguradas.Contains( tecla ) && !Input.GetKey( tecla );
 	}
 
 	protected virtual void AcaoPress() {

@@ -65,6 +65,11 @@ public class RadialMeshRenderer : MonoBehaviour {
 		UpdateMesh();
 	}
 
+	// The hidden mesh is not unloaded with the scene, so it goes with its renderer.
+	void OnDestroy () {
+		DestroyImmediate(m_circle);
+	}
+
 	void UpdateMesh()
 	{
 		Mesh mesh = m_circle;

@@ -124,6 +124,7 @@ public class Jogos {
 	{
 		level.duracaoDia = 1;
 		level.duracaoNoite = 1;
+		level.tempoCriarInimigosNoite = 0.8f;
 		Engine.Frame();
 		Cenas.Rodar(1.1f);
 		Assert.True(level.spriteLua.activeSelf && !level.spriteSol.activeSelf);
@@ -141,6 +142,8 @@ public class Jogos {
 		Assert.Equal(2, Qtd("Inimigo"));
 		Assert.Equal(4, Qtd("Item"));
 		Assert.True(Vector3.Distance(level.posHomemSpawn.transform.position, level.playerHomem.transform.position) < 0.01f);
+		Cenas.Rodar(0.6f);
+		Assert.Equal(2, Qtd("Inimigo"));
 	}
 
 	[Fact]
@@ -261,17 +264,20 @@ public class Jogos {
 	[Fact]
 	public void FogueiraSoAcendeComLenhaEApagaNoNovoDia()
 	{
-		level.duracaoDia = 7;
-		level.duracaoNoite = 1;
+		level.duracaoDia = 10;
+		level.duracaoNoite = 3;
 		level.qtdLenhaFogueiraNoite = 1;
 		Engine.Frame();
 		Segurar(1.5f, KeyCode.RightArrow);
 		Segurar(2.2f, KeyCode.Space);
 		Assert.False(Cenas.luzFogueira.activeSelf);
 		level.DeixarItens(0, 5);
-		Segurar(2.2f, KeyCode.Space);
+		Segurar(1, KeyCode.LeftArrow);
+		Segurar(1, KeyCode.RightArrow);
+		Segurar(3, KeyCode.Space);
 		Assert.True(Cenas.luzFogueira.activeSelf);
-		Cenas.Rodar(2.5f);
+		Assert.Equal(2, audio.oneShots.Count(s => s.name == "acender"));
+		Cenas.Rodar(5.2f);
 		Assert.False(Cenas.luzFogueira.activeSelf);
 		Assert.NotEqual("0", level.labelLenha.text);
 	}
@@ -321,6 +327,19 @@ public class Jogos {
 	}
 
 	[Fact]
+	public void MenosPontosDeLenhaQueDeComida()
+	{
+		level.qtdItensInstanciar = 4;
+		foreach (Transform ponto in level.ptSpawnLenha.transform)
+		{
+			ponto.parent = level.ptSpawnComida.transform;
+			break;
+		}
+		Engine.Frame();
+		Assert.Equal(4, Qtd("Item"));
+	}
+
+	[Fact]
 	public void InimigoCaiEsperaEPatrulha()
 	{
 		Engine.Frame();
@@ -331,6 +350,14 @@ public class Jogos {
 		float perto = GameObject.FindGameObjectsWithTag("PontoPatrulha").Min(p => Vector3.Distance(p.transform.position, inimigo.transform.position));
 		Cenas.Rodar(2);
 		Assert.True(GameObject.FindGameObjectsWithTag("PontoPatrulha").Min(p => Vector3.Distance(p.transform.position, inimigo.transform.position)) < perto);
+		level.playerHomem.transform.position = inimigo.transform.position;
+		Cenas.Rodar(0.1f);
+		Assert.Equal(2, homem.GetVidaAtual);
+		level.playerHomem.transform.position = new Vector3(8, 1, 0);
+		Cenas.Rodar(3.5f);
+		Vector3 parado = inimigo.transform.position;
+		Cenas.Rodar(0.5f);
+		Assert.NotEqual(parado, inimigo.transform.position);
 	}
 
 	[Theory]

@@ -29,6 +29,7 @@ namespace UnityEngine
 		internal Object Clone() { return (Object)MemberwiseClone(); }
 
 		public static void Destroy(Object o) { Engine.destroyQueue.Add((GameObject)o); }
+		public static void DestroyImmediate(Object o) { if (!ReferenceEquals(o, null)) o.destroyed = true; }
 		public static Object Instantiate(Object o) { return Engine.Copy((GameObject)o); }
 	}
 
