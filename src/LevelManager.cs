@@ -340,12 +340,12 @@ public class LevelManager : MonoBehaviour {
 		if (_dia || (!_dia && (_fogueiraAcesa || _qtdLenhaBase == 0)))
 		{
 			trocouPlayer = true;
-			playerHomem.SetActive(_dia ? true : false);
-			playerCachorro.SetActive(_dia ? false : true);
+			playerHomem.SetActive(_dia);
+			playerCachorro.SetActive(!_dia);
 			_cao.partLatido.gameObject.SetActive(false);
 			_cao.estaAtacando = false;
-			_playerAtual = _dia ? _homem as Player : _cao as Player ;
-			objCaoDormindo.SetActive(_dia ? true : false);
+			_playerAtual = _dia ? _homem as Player : _cao;
+			objCaoDormindo.SetActive(_dia);
 			_camera.SetarPlayer();
 		}
 	}		
