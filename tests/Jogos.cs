@@ -5,7 +5,7 @@ using Xunit;
 [assembly: CollectionBehavior(DisableTestParallelization = true)]
 
 /// <summary>
-/// One short test for each job in shared/jobs.md, through the scenes that play/ builds, then the rules
+/// One short test for each thing the game does, through the scenes that play/ builds, then the rules
 /// they rest on. Each test starts from a new scene 1 and sets its numbers before the first frame.
 /// </summary>
 public class Jogos {
@@ -25,7 +25,7 @@ public class Jogos {
 		Engine.Frame();
 	}
 
-	//### INICIO JOBS ###
+	//### INICIO FUNCIONALIDADES ###
 	[Fact]
 	public void MenuMostraEEscondeOsPaineis()
 	{
@@ -258,7 +258,7 @@ public class Jogos {
 		Assert.Equal(-6, Assert.Single(waypoints).transform.position.z);
 		Assert.True(Waypoint.g_removeuWP);
 	}
-	//### FINAL JOBS ###
+	//### FINAL FUNCIONALIDADES ###
 
 	//### INICIO REGRAS ###
 	[Fact]
